@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+
+namespace Calvenix
+{
+    /// <summary>
+    /// category selection class
+    /// </summary>
+    public class Kategorie
+    {
+        /// <summary>
+        /// Names are appended on every load and never cleared, so IndexOf finds the first copy and
+        /// the matrix is sized by the growing count.
+        /// </summary>
+        private ArrayList nazvyKategorii = new ArrayList();
+        private float[,] matica;
+        private String vahy;
+
+        /// <summary>
+        /// loading string with weight of category by Object ZozKategorii 
+        /// and save as matrix
+        /// </summary>
+        public void NacitanieSuboru()
+        {
+            String[] nazvyKategorii;
+            String[] pom;            
+            char[] delimiter = { ' ' };
+            ZozKategorii polkategorii = new ZozKategorii();
+            nazvyKategorii = polkategorii.vratZoznam();
+            int i;
+
+            try
+            {
+                for (i = 0; i < nazvyKategorii.Length; i++)
+                {
+                    this.nazvyKategorii.Add(nazvyKategorii[i]);
+                }
+                // Matrix rows and columns follow the order of the category names, so an index in
+                // the weight text must match a position in that list.
+                matica = new float[this.nazvyKategorii.Count,
+                                   this.nazvyKategorii.Count];
+                // The weight text is read as triples "x y weight"; a count not divisible by three
+                // makes pom[i + 1] or pom[i + 2] throw.
+                vahy = vahy.Trim();
+                // Splitting on single spaces means two spaces in a row give an empty token, and
+                // int.Parse on it throws.
+                pom = vahy.Split(delimiter);
+                i = 0;
+                while (i < pom.Length)
+                {
+                    int x = int.Parse(pom[i]);
+                    int y = int.Parse(pom[i + 1]);
+                    // float.Parse uses the current culture, so "0,5" reads as one half only where
+                    // comma is the decimal separator.
+                    float hodnota = float.Parse(pom[i + 2]);
+                    matica[x, y] = hodnota;
+                    // Each pair is written both ways, making the matrix symmetric; pairs never
+                    // listed keep weight 0.
+                    matica[y, x] = hodnota;
+                    i = i + 3;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any parse or index error lands here, and pairs read before it stay in the
+                // matrix.
+                Console.WriteLine(ex.ToString() + "Súbor je prázdny.");
+            }
+        }
+
+        private float[,] vratMaticu()
+        {
+            return matica;
+        }
+
+        /// <summary>
+        /// find position on array
+        /// </summary>
+        /// <param name="kat1">name category1</param>
+        /// <param name="kat2">name category2</param>
+        /// <returns>weight between kat1 and kat2</returns>
+        private float vratVahu(String kat1, String kat2)
+        {
+            float vaha;
+            // An unknown name gives -1, and indexing the matrix with it throws.
+            int userka = this.nazvyKategorii.IndexOf(kat1);
+            int dokumentka = this.nazvyKategorii.IndexOf(kat2);
+            vaha = matica[userka, dokumentka];
+            return vaha;
+        }
+
+        /// <summary>
+        /// return aray of category names
+        /// </summary>
+        /// <returns>array with category names</returns>
+        public ArrayList vratNazvyKategorii()
+        {
+            return nazvyKategorii;
+        }
+
+        /// <summary>
+        /// calculation relevance depending categories
+        /// </summary>
+        /// <param name="kategoria">category of the user</param>
+        /// <param name="vahyKategorii">string with weights</param>
+        /// <param name="dokumenty">array with founded documents</param>
+        /// <returns>recalculated array with relevance</returns>
+        public Vysledok[] vypocetRelevancie(String kategoria, String vahyKategorii, Vysledok[] dokumenty)
+        {
+            this.vahy = vahyKategorii;
+            NacitanieSuboru();
+            float vaha;
+            for (int i = 0; i < dokumenty.Length; i++)
+            {
+                vaha = vratVahu(kategoria,
+                   dokumenty[i].kategoria);
+                // Relevance is multiplied, so weight 0 removes a document's score and 0,5 halves
+                // it, e.g. 0,8 becomes 0,4.
+                dokumenty[i].relevancia = vaha * dokumenty[i].relevancia;
+            }
+            return dokumenty;
+        }
+    }
+}
