@@ -507,7 +507,7 @@ namespace Calvenix
             }
         }
 
-        public static void ReadUDHfromFile(UserDocHits UDH, string fileName)
+        public static void ReadUDHfromFile(ref UserDocHits UDH, string fileName)
         {
             UDH = null;
             try
