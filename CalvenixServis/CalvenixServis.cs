@@ -11,7 +11,6 @@ namespace Calvenix
     /// Webova sluzba systemu Calvenix, ktoru vola administracia.
     /// </summary>
     [WebService(Namespace = "http://tempuri.org/")]
-    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class CalvenixServis : WebService
     {
         private static readonly object zamok = new object();
@@ -68,7 +67,7 @@ namespace Calvenix
         {
             using (MD5 md5 = MD5.Create())
             {
-                if (obsah == null || hash == null || !md5.ComputeHash(obsah).SequenceEqual(hash))
+                if (!md5.ComputeHash(obsah).SequenceEqual(hash))
                     return -2;
             }
             lock (zamok)
