@@ -38,6 +38,20 @@ namespace Calvenix.Tests
             Assert.True(idTxt >= 0);
             Assert.True(idRtf >= 0);
             Assert.NotEqual(idTxt, idRtf);
+
+            // Subor, ktory nejde skonvertovat, neblokuje dalsie pridavanie.
+            string dokumenty = Path.Combine(priecinok, "dokumenty") + Path.DirectorySeparatorChar;
+            Assert.Equal(-1, system.pridajDokDoIndexu("Chyba", "Eva Malá", "Analýza", "neexistuje.txt", dokumenty));
+            Assert.True(system.pridajDokDoIndexu("Zmluva o dielo", "Peter Novak", "Analýza", "zmluva.txt", dokumenty) >= 0);
+
+            // Vyhladavanie po kazdom pridani nenechava otvorene subory indexu.
+            int otvorene = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+            for (int i = 0; i < 5; i++)
+            {
+                system.pridajDokDoIndexu("Zmluva o dielo", "Peter Novak", "Analýza", "zmluva.txt", dokumenty);
+                Najdi("dielo");
+            }
+            Assert.InRange(Directory.GetFileSystemEntries("/proc/self/fd").Length, 0, otvorene + 3);
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace Calvenix
                 zapisovacDoIndexu = new IndexWriter(cestaIndex, new StandardAnalyzer(), false);  //vytvoreny nove uz sa nevytvara index
             else
                 zapisovacDoIndexu = new IndexWriter(cestaIndex, new StandardAnalyzer(), true); //vytvori sa index pokial neexistuje inak sa prepise
+            zapisovacDoIndexu.Close();  // uvolni zamok indexu pre dalsie zapisovace a mazanie
         }
 
         public void otvorZapisovacDoIndexu()
@@ -70,20 +71,24 @@ namespace Calvenix
         } 
 
         /// <summary>
-        /// The writer is reopened here because the constructor's writer may already have been
-        /// closed by an earlier add or optimize.
+        /// The writer is reopened here because the constructor's writer is closed once the index
+        /// is opened or created.
         /// </summary>
         public void PridajDokument(String id, String nazov, String autor, String kategoria, String subor, String cestaKsuboru)
         {   
             otvorZapisovacDoIndexu();
-          
-            // Conversion happens while the writer is open, so a conversion failure leaves the
-            // writer unclosed before the exception propagates.
-            String textOsuboru = LuceneModul.konvertujDoTextu(cestaKsuboru + subor);  
+            try
+            {
+                // Conversion happens while the writer is open, so a conversion failure still
+                // closes the writer before the exception propagates.
+                String textOsuboru = LuceneModul.konvertujDoTextu(cestaKsuboru + subor);  
 
-            zapisovacDoIndexu.AddDocument(VytvorDokument(id, nazov, autor, kategoria, subor, textOsuboru));
-            
-            zatvorZapisovacDoIndexu();
+                zapisovacDoIndexu.AddDocument(VytvorDokument(id, nazov, autor, kategoria, subor, textOsuboru));
+            }
+            finally
+            {
+                zatvorZapisovacDoIndexu();
+            }
         }
 
         /// <summary>

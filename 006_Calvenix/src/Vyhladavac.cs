@@ -28,13 +28,15 @@ namespace Calvenix
 
         /// <summary>
         /// Reopens the searcher only when the index changed since it was opened, so repeated
-        /// searches without writes reuse one reader.
+        /// searches without writes reuse one reader; the old searcher and its reader are closed.
         /// </summary>
         public void obnovVyhladavac()   //ak nastane zmena v indexe znova sa citaju subory a urobi sa novy vyhladavac
         { 
             if (!vyhladavacVindexe.GetIndexReader().IsCurrent())
             {  
+                IndexSearcher staryVyhladavac = vyhladavacVindexe;
                 vyhladavacVindexe = new IndexSearcher(cestaIndex); 
+                staryVyhladavac.Close();
             } 
         }
 

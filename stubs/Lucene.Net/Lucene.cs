@@ -85,20 +85,16 @@ namespace Lucene.Net.Index
 {
     public class IndexWriter
     {
-        private readonly string cesta;
-        private readonly Lucene.Net.Analysis.Analyzer analyzer;
+        private L48Index.IndexWriter zapisovac;
 
-        // Each call opens a 4.8 writer and closes it again, so no writer keeps the folder locked
-        // between calls.
+        // As in 2.0, the writer holds the folder's write lock from construction until Close.
         public IndexWriter(string path, Lucene.Net.Analysis.Analyzer a, bool create)
         {
-            cesta = path;
-            analyzer = a;
+            zapisovac = Otvor(path, a, create ? L48Index.OpenMode.CREATE : L48Index.OpenMode.APPEND);
             if (create)
             {
-                using (L48Index.IndexWriter zapisovac = Otvor(cesta, analyzer, L48Index.OpenMode.CREATE))
-                    zapisovac.Commit();
-                File.WriteAllText(System.IO.Path.Combine(cesta, "segments"), "lucene48\n");
+                zapisovac.Commit();
+                File.WriteAllText(System.IO.Path.Combine(path, "segments"), "lucene48\n");
             }
         }
 
@@ -116,17 +112,21 @@ namespace Lucene.Net.Index
 
         public void AddDocument(Lucene.Net.Documents.Document doc)
         {
-            using (L48Index.IndexWriter zapisovac = Otvor(cesta, analyzer, L48Index.OpenMode.APPEND))
-                zapisovac.AddDocument(doc.dokument);
+            zapisovac.AddDocument(doc.dokument);
         }
 
         public void Optimize()
         {
-            using (L48Index.IndexWriter zapisovac = Otvor(cesta, analyzer, L48Index.OpenMode.APPEND))
-                zapisovac.ForceMerge(1);
+            zapisovac.ForceMerge(1);
         }
 
-        public void Close() { }
+        // Commits the changes and releases the write lock.
+        public void Close()
+        {
+            if (zapisovac != null)
+                zapisovac.Dispose();
+            zapisovac = null;
+        }
     }
 
     public class IndexReader
