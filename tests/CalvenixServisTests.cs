@@ -80,6 +80,11 @@ namespace Calvenix.Tests
             Assert.Equal(druhy, prepojenie.dokument_ID);
             VysledokModulu[] vysledky = new Prepojenia().vratDokumenty(new[] { new Dokument(prvy, "Prvý", "prvy.txt", "Karol Kováč", "Analýza", 1) }, db);
             Assert.Contains(vysledky, v => v.id == druhy && v.relevancia == prepojenie.relevancia * 0.5f);
+
+            // Autor a subor, ktore nejdu ako dotaz, nebrania prepojeniu podla dalsieho autora.
+            Assert.Equal(0, Pridaj("Tretí", "Ján \"Horák, Karol Kováč", "treti[1].txt", "Napísal Karol Kováč o cestách."));
+            int treti = servis.vyhladajDokPodlaDotazu("cestách")[0].id;
+            Assert.Contains(db.vratPrepojenia(treti), p => p.typ == 2 && p.dokument_ID == prvy);
         }
     }
 }

@@ -53,7 +53,8 @@ namespace Calvenix
                 najdene_dokumenty = calvenixSystem.vyhladajDokPodlaDotazu("\"" + autori[r].Trim() + "\"");
 
 
-                    pocet_dok = najdene_dokumenty.Length;
+                    // An author that cannot be parsed as a query gives null and adds no links.
+                    pocet_dok = najdene_dokumenty == null ? 0 : najdene_dokumenty.Length;
                     for (int i = 0; i < pocet_dok; i++)
                     {
                         if (dokument.VratID() != najdene_dokumenty[i].VratID())
@@ -67,7 +68,7 @@ namespace Calvenix
 
             // podla suboru
             najdene_dokumenty = calvenixSystem.vyhladajDokPodlaDotazu(dokument.VratSubor());
-            pocet_dok = najdene_dokumenty.Length;
+            pocet_dok = najdene_dokumenty == null ? 0 : najdene_dokumenty.Length;
             for (int i = 0; i < pocet_dok; i++)
             {
                 if (dokument.VratID() != najdene_dokumenty[i].VratID())
