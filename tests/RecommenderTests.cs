@@ -54,10 +54,17 @@ namespace Calvenix.Tests
         {
             Vysledok[] dokumenty = { new Vysledok { kategoria = "Analýza", relevancia = 0.8f }, new Vysledok { kategoria = "Architektúra", relevancia = 0.8f } };
 
-            new Kategorie().vypocetRelevancie("Architektúra", new ZozKategorii().vratDefaultVahy(), dokumenty);
+            Kategorie kategorie = new Kategorie();
+            kategorie.vypocetRelevancie("Architektúra", new ZozKategorii().vratDefaultVahy(), dokumenty);
 
             Assert.Equal(0.52, dokumenty[0].relevancia, 5);
             Assert.Equal(0.8, dokumenty[1].relevancia, 5);
+
+            // Druhe volanie na tej istej instancii, v kulture s desatinnou bodkou.
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            kategorie.vypocetRelevancie("Architektúra", new ZozKategorii().vratDefaultVahy(), dokumenty);
+            Assert.Equal(0.338, dokumenty[0].relevancia, 5);
+            Assert.Equal(9, kategorie.vratNazvyKategorii().Count);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 
 namespace Calvenix
 {
@@ -9,8 +10,7 @@ namespace Calvenix
     public class Kategorie
     {
         /// <summary>
-        /// Names are appended on every load and never cleared, so IndexOf finds the first copy and
-        /// the matrix is sized by the growing count.
+        /// Names are loaded anew on every load, so the matrix is sized by the nine categories.
         /// </summary>
         private ArrayList nazvyKategorii = new ArrayList();
         private float[,] matica;
@@ -31,6 +31,7 @@ namespace Calvenix
 
             try
             {
+                this.nazvyKategorii.Clear();
                 for (i = 0; i < nazvyKategorii.Length; i++)
                 {
                     this.nazvyKategorii.Add(nazvyKategorii[i]);
@@ -42,17 +43,15 @@ namespace Calvenix
                 // The weight text is read as triples "x y weight"; a count not divisible by three
                 // makes pom[i + 1] or pom[i + 2] throw.
                 vahy = vahy.Trim();
-                // Splitting on single spaces means two spaces in a row give an empty token, and
-                // int.Parse on it throws.
-                pom = vahy.Split(delimiter);
+                // Empty tokens, e.g. from two spaces in a row, are skipped.
+                pom = vahy.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
                 i = 0;
                 while (i < pom.Length)
                 {
                     int x = int.Parse(pom[i]);
                     int y = int.Parse(pom[i + 1]);
-                    // float.Parse uses the current culture, so "0,5" reads as one half only where
-                    // comma is the decimal separator.
-                    float hodnota = float.Parse(pom[i + 2]);
+                    // Weights use a decimal comma, so "0,5" reads as one half in any culture.
+                    float hodnota = float.Parse(pom[i + 2].Replace(',', '.'), CultureInfo.InvariantCulture);
                     matica[x, y] = hodnota;
                     // Each pair is written both ways, making the matrix symmetric; pairs never
                     // listed keep weight 0.
