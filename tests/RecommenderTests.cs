@@ -35,6 +35,8 @@ namespace Calvenix.Tests
             Assert.Equal(1f, odporucane[0].relevancia, 5);
 
             Assert.Empty(new Recommender(99, spojenie).RecommendDocs(5, 2));
+            // pouzivatel 3 nema susedov so spolocnym dokumentom
+            Assert.Empty(new Recommender(3, spojenie).RecommendDocs(5, 2));
         }
 
         [Fact]

@@ -278,8 +278,9 @@ namespace Calvenix
             for (int i = 0; i < UDH.Length; i++)
             {
                 // Divides every score by the total of all added contributions, so the scores share
-                // a common scale.
-                relatedDocs[i] /= suma;
+                // a common scale; a zero total leaves every score at 0.
+                if (suma != 0)
+                    relatedDocs[i] /= suma;
             }
             
         }
@@ -471,10 +472,11 @@ namespace Calvenix
         }
         public static void WriteUDHtoFile(UserDocHits UDH, string fileName)
         {
+            Stream stream = null;
             try
             {
                 // FileMode.Create overwrites any existing file with this name.
-                Stream stream = File.Open(fileName, FileMode.Create);
+                stream = File.Open(fileName, FileMode.Create);
                 BinaryWriter writer = new BinaryWriter(stream);
                 Console.WriteLine("Writing UserDocHits info to file {0}", fileName);
                 int[][] data = UDH.hits;
@@ -502,17 +504,23 @@ namespace Calvenix
             }
             catch (Exception e)
             {
-                // Errors are only printed, so the caller receives no signal that writing failed.
+                // Errors are printed and passed on, so the caller learns that writing failed.
                 Console.WriteLine("Nastala chyba: {0}", e.Message);
+                throw;
+            }
+            finally
+            {
+                if (stream != null) stream.Close();
             }
         }
 
         public static void ReadUDHfromFile(ref UserDocHits UDH, string fileName)
         {
             UDH = null;
+            Stream stream = null;
             try
             {
-                Stream stream = File.Open(fileName, FileMode.Open);
+                stream = File.Open(fileName, FileMode.Open);
                 BinaryReader reader = new BinaryReader(stream);
                 Console.WriteLine("Reading UserDocHits from file {0}", fileName);
                 int rows = reader.ReadInt32();
@@ -540,6 +548,10 @@ namespace Calvenix
             catch (Exception e)
             {
                 Console.WriteLine("Nastala chyba: {0}", e.Message);
+            }
+            finally
+            {
+                if (stream != null) stream.Close();
             }
         }
     }
