@@ -23,7 +23,7 @@ namespace Calvenix.Tests
             Assert.True(db.otestujSpojenie());
 
             DB zla = new DB();
-            zla.pripojSa("localhost", subor + ".nie", "sa", "heslo");
+            Assert.ThrowsAny<Exception>(() => zla.pripojSa("localhost", subor + ".nie", "sa", "heslo"));
             Assert.ThrowsAny<Exception>(() => zla.otestujSpojenie());
         }
 
@@ -35,6 +35,7 @@ namespace Calvenix.Tests
             Assert.True(db.existujePouzivatel("jan"));
             Assert.False(db.existujePouzivatel("eva"));
 
+            Assert.DoesNotContain("tajne", db.vratPouzivatelaPodlaLoginu("jan").heslo);
             Assert.True(db.overLogin("jan", "tajne"));
             Assert.False(db.overLogin("jan", "zle"));
             Assert.False(db.overLogin("eva", "tajne"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Security.Cryptography;
 
 namespace Calvenix
 {
@@ -30,6 +31,7 @@ namespace Calvenix
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
             if (pripojeni.State == System.Data.ConnectionState.Open)
             {
@@ -94,7 +96,8 @@ namespace Calvenix
                     return false;
                 }
                 dr.Read();
-                if (dr["heslo"].ToString() != heslo)
+                string[] ulozene = dr["heslo"].ToString().Split(':');
+                if (ulozene.Length != 2 || hashHesla(heslo, Convert.FromBase64String(ulozene[0])) != dr["heslo"].ToString())
                 {
                     Console.WriteLine("zle heslo");
                     return false;
@@ -109,6 +112,21 @@ namespace Calvenix
             {
                 pripojeni.Close();
             }
+        }
+
+        /// <summary>
+        /// Heslo sa uklada ako sol a PBKDF2 hash hesla ("sol:hash" v Base64); bez soli sa vytvori nova.
+        /// </summary>
+        private static string hashHesla(string heslo, byte[] sol)
+        {
+            if (sol == null)
+            {
+                sol = new byte[16];
+                using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
+                    generator.GetBytes(sol);
+            }
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(heslo ?? "", sol, 100000, HashAlgorithmName.SHA256))
+                return Convert.ToBase64String(sol) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(32));
         }
 
         public void vlozSubor(int ID, String nazov, String autor, string kategoria, Byte[] subor)
@@ -273,7 +291,7 @@ namespace Calvenix
 
                 SqlCommand command = new SqlCommand(query, pripojeni);
                 command.Parameters.AddWithValue("@login", login ?? "");
-                command.Parameters.AddWithValue("@heslo", heslo ?? "");
+                command.Parameters.AddWithValue("@heslo", hashHesla(heslo, null));
                 command.ExecuteNonQuery();
                 Console.WriteLine("Pouzivatel pridany");
             }
@@ -510,7 +528,7 @@ namespace Calvenix
             {
                 Console.WriteLine("Vyhladavam pouzivatela");
 
-                String query = "SELECT * FROM pouzivatel WHERE login LIKE @login";
+                String query = "SELECT * FROM pouzivatel WHERE login = @login";
 
                 Console.WriteLine(query);
                 SqlCommand command = new SqlCommand(query, pripojeni);
