@@ -52,6 +52,7 @@ namespace Calvenix {
 		FileInfo vstupSubor;
 		CalvenixServis.CalvenixServis servis = null;
 		Progress pr;
+		AutoResetEvent prVytvoreny = new AutoResetEvent(false);
 		CalvenixServis.Vysledok[] pole = null;
 
 		protected override void Dispose(bool disposing) {
@@ -443,7 +444,14 @@ namespace Calvenix {
 			}
 			// A false result is reported as an existing login, because the service returns no
 			// other failure reason.
-			bool x = servis.pridajPouzivatela(log, pas1);
+			bool x;
+			try {
+				x = servis.pridajPouzivatela(log, pas1);
+			}
+			catch (System.Net.WebException) {
+				MessageBox.Show(this, "Nepodarilo sa nadviazať spojenie so serverom.", "Chyba!", MessageBoxButtons.OK);
+				return;
+			}
 			if (x) {
 				MessageBox.Show(this, "Používateľ bol úspešne pridaný.", "Pridanie používateľa", MessageBoxButtons.OK);
 				txb_login.Text = "";
@@ -465,7 +473,15 @@ namespace Calvenix {
 				return;
 			}
 			// A false result is shown as "not found".
-			if (servis.odstranPouzivatela(log)) {
+			bool odstraneny;
+			try {
+				odstraneny = servis.odstranPouzivatela(log);
+			}
+			catch (System.Net.WebException) {
+				MessageBox.Show(this, "Nepodarilo sa nadviazať spojenie so serverom.", "Chyba!", MessageBoxButtons.OK);
+				return;
+			}
+			if (odstraneny) {
 				txb_login.Text = "";
 				txb_passwd.Text = "";
 				txb_passwd2.Text = "";
@@ -502,7 +518,7 @@ namespace Calvenix {
 				kategoria = cbxKategoria.Text;
 			if (File.Exists(vstupSub)) {
 				try {
-					vstupnyProud = new System.IO.FileStream(vstupSub, System.IO.FileMode.Open);
+					vstupnyProud = new System.IO.FileStream(vstupSub, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 				} catch (IOException) {
 					MessageBox.Show(this, "Zvolený súbor je neprístupný, pretože ho používa iná aplikácia.", "Chyba!", MessageBoxButtons.OK);
 					return;
@@ -522,15 +538,36 @@ namespace Calvenix {
 				// the service call below blocks this thread until the server answers.
 				Thread aa = new Thread(new ThreadStart(vlakno));
 				aa.Start();
+				// pr is assigned inside vlakno on the progress thread, so this waits until that
+				// thread has created this upload's Progress window.
+				prVytvoreny.WaitOne();
 				// The form stays disabled for the whole upload so no second request can start
 				// while the call is pending.
 				this.Enabled = false;
-				int vys = servis.pridajDokument(nazov, autor, Path.GetFileName(vstupSub), kategoria, subor, hash);
-				// pr is assigned inside vlakno on the progress thread, so it is only set once that
-				// thread has created the Progress window.
-				pr.Close();
-				aa.Abort();
-				this.Enabled = true;
+				// A failure inside the service keeps -1; the progress window is closed and the form
+				// enabled again whatever the call ends with.
+				int vys = -1;
+				string chyba = null;
+				try {
+					vys = servis.pridajDokument(nazov, autor, Path.GetFileName(vstupSub), kategoria, subor, hash);
+				}
+				catch (System.Net.WebException) {
+					chyba = "Nepodarilo sa nadviazať spojenie so serverom.";
+				}
+				catch (InvalidOperationException) {
+					chyba = "Servis nepristupny.";
+				}
+				catch (System.Web.Services.Protocols.SoapException) {
+				}
+				finally {
+					pr.Close();
+					aa.Abort();
+					this.Enabled = true;
+				}
+				if (chyba != null) {
+					MessageBox.Show(this, chyba, "Chyba!", MessageBoxButtons.OK);
+					return;
+				}
 				// The server reports the upload result as a code: 0 means success, and -1 to -4
 				// each mean a different failure. Any other value shows no message.
 				if (vys == 0) {
@@ -566,13 +603,15 @@ namespace Calvenix {
 			}
 		}
 		public void vlakno() {
-			Application.Run(pr = new Progress(1));
+			pr = new Progress(1);
+			pr.Load += delegate { prVytvoreny.Set(); };
+			Application.Run(pr);
 		}
 		void btnVyhladajSuborClick(object sender, EventArgs e) {
 			OpenFileDialog dlg = new OpenFileDialog();
 			servis = new CalvenixServis.CalvenixServis();
 			dlg.InitialDirectory = "C:\\";
-			dlg.Filter = "Dokumenty (*.txt, *.doc, *.docx, *.xls, *.xlsx, *.ppt*, *.rtf, *.pdf, *.htm, *.html)|*.txt;*.doc;*.docx;*.xls;*.xlsx;*.ppt;*.rtf;*.pdf;*.htm;*.html";
+			dlg.Filter = "Dokumenty (*.txt, *.doc, *.docx, *.xls, *.xlsx, *.ppt*, *.rtf, *.pdf, *.htm, *.html)|*.txt;*.doc;*.docx;*.xls;*.xlsx;*.ppt*;*.rtf;*.pdf;*.htm;*.html";
 			dlg.FilterIndex = 1;
 			dlg.RestoreDirectory = true;
 			dlg.Multiselect = false;
@@ -593,7 +632,17 @@ namespace Calvenix {
 				DataGridViewRow d = zoznam[i];
 				// Cell 4 is the hidden id column filled in ZapisDoTabulky. The index here must
 				// follow the column order set there.
-				servis.odstranDokId(int.Parse(d.Cells[4].Value.ToString()));
+				try {
+					servis.odstranDokId(int.Parse(d.Cells[4].Value.ToString()));
+				}
+				catch (System.Net.WebException) {
+					MessageBox.Show(this, "Nepodarilo sa nadviazať spojenie so serverom.", "Chyba!", MessageBoxButtons.OK);
+					return;
+				}
+				catch (System.Web.Services.Protocols.SoapException) {
+					MessageBox.Show(this, "Servis nepristupny.", "Chyba!", MessageBoxButtons.OK);
+					return;
+				}
 				tabDokumentov.Rows.Remove(d);
 			}
 		
