@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Calvenix.Tests
@@ -63,7 +65,7 @@ namespace Calvenix.Tests
             Assert.Equal(0.8, dokumenty[1].relevancia, 5);
 
             // Druhe volanie na tej istej instancii, v kulture s desatinnou bodkou.
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             kategorie.vypocetRelevancie("Architektúra", new ZozKategorii().vratDefaultVahy(), dokumenty);
             Assert.Equal(0.338, dokumenty[0].relevancia, 5);
             Assert.Equal(9, kategorie.vratNazvyKategorii().Count);

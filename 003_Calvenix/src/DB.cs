@@ -96,8 +96,8 @@ namespace Calvenix
                     return false;
                 }
                 dr.Read();
-                string[] ulozene = dr["heslo"].ToString().Split(':');
-                if (ulozene.Length != 2 || hashHesla(heslo, Convert.FromBase64String(ulozene[0])) != dr["heslo"].ToString())
+                string ulozene = dr["heslo"].ToString();
+                if (hashHesla(heslo, Convert.FromBase64String(ulozene.Split(':')[0])) != ulozene)
                 {
                     Console.WriteLine("zle heslo");
                     return false;
