@@ -8,7 +8,7 @@ if ! command -v fastcgi-mono-server4 >/dev/null || ! command -v nginx >/dev/null
 fi
 [ -f bin/Calvenix.dll ] || dotnet build CalvenixServis.csproj
 mkdir -p App_Data/nginx-tmp
-[ -f App_Data/calvenix.db ] || sqlite3 App_Data/calvenix.db < ../003_Calvenix/src/schema.sql
+[ -f App_Data/calvenix.db ] || sqlite3 App_Data/calvenix.db < schema.sql
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$APP" /socket=tcp:127.0.0.1:9000 &
 FASTCGI=$!
