@@ -88,8 +88,7 @@ namespace Calvenix
                 command.Parameters.AddWithValue("@login", login ?? "");
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 if (!dr.HasRows)
                 {
                     Console.WriteLine("login neexistuje");
@@ -162,14 +161,13 @@ namespace Calvenix
             pripojeni.Open();
             try
             {
-                String query = "SELECT * FROM subor WHERE ID_lucene='" + ID + String.Format("'");
+                String query = "SELECT * FROM subor WHERE ID_lucene='" + ID + "'";
                 Console.WriteLine(query);
-                SqlDataReader dr = null;
 
 
                 SqlCommand command = new SqlCommand(query, pripojeni);
                 Console.WriteLine("vykonavam query");
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 Console.WriteLine("query vykonane");
 
                 while (dr.Read())
@@ -197,34 +195,30 @@ namespace Calvenix
             pripojeni.Open();
             try
             {
-                String query = "DELETE FROM subor WHERE ID_lucene='" + ID + String.Format("'");
+                String query = "DELETE FROM subor WHERE ID_lucene='" + ID + "'";
                 Console.WriteLine(query);
-                SqlDataReader dr = null;
 
 
                 SqlCommand command = new SqlCommand(query, pripojeni);
                 Console.WriteLine("vykonavam query");
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 Console.WriteLine("query vykonane");
 
                 dr.Close();
 
-                query = "DELETE FROM prepojeniaDokumentov WHERE dok1='" + ID + String.Format("'");
-                dr = null;
+                query = "DELETE FROM prepojeniaDokumentov WHERE dok1='" + ID + "'";
                 command = new SqlCommand(query, pripojeni);
                 dr = command.ExecuteReader();
 
                 dr.Close();
 
-                query = "DELETE FROM prepojeniaDokumentov WHERE dok2='" + ID + String.Format("'");
-                dr = null;
+                query = "DELETE FROM prepojeniaDokumentov WHERE dok2='" + ID + "'";
                 command = new SqlCommand(query, pripojeni);
                 dr = command.ExecuteReader();
 
                 dr.Close();
 
-                query = "DELETE FROM pocetnostOtvoreni WHERE ID_dokument='" + ID + String.Format("'");
-                dr = null;
+                query = "DELETE FROM pocetnostOtvoreni WHERE ID_dokument='" + ID + "'";
                 command = new SqlCommand(query, pripojeni);
                 dr = command.ExecuteReader();
                 dr.Close();
@@ -250,8 +244,7 @@ namespace Calvenix
 
                     SqlCommand command = new SqlCommand(query, pripojeni);
                     command.Parameters.AddWithValue("@login", login ?? "");
-                    SqlDataReader dr = null;
-                    dr = command.ExecuteReader();
+                    SqlDataReader dr = command.ExecuteReader();
                     if (dr.Read() && Convert.ToInt32(dr[0]) > 0)
                     {
                         return true;
@@ -316,23 +309,21 @@ namespace Calvenix
             }
             try
             {
-                String query = "DELETE FROM pouzivatel WHERE ID='" + ID + String.Format("'");
+                String query = "DELETE FROM pouzivatel WHERE ID='" + ID + "'";
                 Console.WriteLine(query);
 
-                SqlDataReader dr = null;
 
 
                 SqlCommand command = new SqlCommand(query, pripojeni);
 
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
 
                 dr.Close();
 
 
-                query = "DELETE FROM pocetnostOtvoreni WHERE ID_pouzivatel='" + ID + String.Format("'");
+                query = "DELETE FROM pocetnostOtvoreni WHERE ID_pouzivatel='" + ID + "'";
 
 
-                dr = null;
                 command = new SqlCommand(query, pripojeni);
                 dr = command.ExecuteReader();
 
@@ -364,14 +355,13 @@ namespace Calvenix
                 command.Parameters.AddWithValue("@login", login ?? "");
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 while(dr.Read())
                 {
-                        vahy[0] = (float)Convert.ToSingle(dr["vaha1"].ToString());                       
-                        vahy[1] = (float)Convert.ToSingle(dr["vaha2"].ToString());                       
-                        vahy[2] = (float)Convert.ToSingle(dr["vaha3"].ToString());                      
-                        vahy[3] = (float)Convert.ToSingle(dr["vaha4"].ToString());
+                        vahy[0] = Convert.ToSingle(dr["vaha1"].ToString());                       
+                        vahy[1] = Convert.ToSingle(dr["vaha2"].ToString());                       
+                        vahy[2] = Convert.ToSingle(dr["vaha3"].ToString());                      
+                        vahy[3] = Convert.ToSingle(dr["vaha4"].ToString());
                 }
                 Console.WriteLine("ok");
 
@@ -402,8 +392,7 @@ namespace Calvenix
                 command.Parameters.AddWithValue("@login", login ?? "");
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 while (dr.Read())
                 {
                     return dr["vahyKategorii"].ToString();
@@ -430,13 +419,13 @@ namespace Calvenix
                 String query = "UPDATE pouzivatel SET vaha1 = @vaha1, vaha2= @vaha2, vaha3= @vaha3, vaha4 = @vaha4 WHERE login=@login";
 
                 Console.WriteLine(query);
-                SqlCommand command2 = new SqlCommand(query, pripojeni);
-                command2.Parameters.AddWithValue("@vaha1", nova_vaha1 ?? "");
-                command2.Parameters.AddWithValue("@vaha2", nova_vaha2 ?? "");
-                command2.Parameters.AddWithValue("@vaha3", nova_vaha3 ?? "");
-                command2.Parameters.AddWithValue("@vaha4", nova_vaha4 ?? "");
-                command2.Parameters.AddWithValue("@login", pouzivatel ?? "");
-                command2.ExecuteNonQuery();
+                SqlCommand command = new SqlCommand(query, pripojeni);
+                command.Parameters.AddWithValue("@vaha1", nova_vaha1 ?? "");
+                command.Parameters.AddWithValue("@vaha2", nova_vaha2 ?? "");
+                command.Parameters.AddWithValue("@vaha3", nova_vaha3 ?? "");
+                command.Parameters.AddWithValue("@vaha4", nova_vaha4 ?? "");
+                command.Parameters.AddWithValue("@login", pouzivatel ?? "");
+                command.ExecuteNonQuery();
                 Console.WriteLine("Vahy zmenene");
                 vysledok = true;
             }
@@ -460,10 +449,10 @@ namespace Calvenix
                 String query = "UPDATE pouzivatel SET vahyKategorii = @vahy WHERE login=@login";
 
                 Console.WriteLine(query);
-                SqlCommand command2 = new SqlCommand(query, pripojeni);
-                command2.Parameters.AddWithValue("@vahy", noveVahy ?? "");
-                command2.Parameters.AddWithValue("@login", pouzivatel ?? "");
-                command2.ExecuteNonQuery();
+                SqlCommand command = new SqlCommand(query, pripojeni);
+                command.Parameters.AddWithValue("@vahy", noveVahy ?? "");
+                command.Parameters.AddWithValue("@login", pouzivatel ?? "");
+                command.ExecuteNonQuery();
                 Console.WriteLine("Vahy kategorii zmenene");
                 vysledok = true;
             }
@@ -490,8 +479,7 @@ namespace Calvenix
                 SqlCommand command = new SqlCommand(query, pripojeni);
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
 
                 while (dr.Read())
                 {
@@ -499,10 +487,10 @@ namespace Calvenix
                     pouzivatel.ID = (int)dr["ID"];
                     pouzivatel.login = dr["login"].ToString();
                     pouzivatel.heslo = dr["heslo"].ToString();
-                    pouzivatel.vaha1 = (float)Convert.ToSingle(dr["vaha1"].ToString());
-                    pouzivatel.vaha2 = (float)Convert.ToSingle(dr["vaha2"].ToString());
-                    pouzivatel.vaha3 = (float)Convert.ToSingle(dr["vaha3"].ToString());
-                    pouzivatel.vaha4 = (float)Convert.ToSingle(dr["vaha4"].ToString());
+                    pouzivatel.vaha1 = Convert.ToSingle(dr["vaha1"].ToString());
+                    pouzivatel.vaha2 = Convert.ToSingle(dr["vaha2"].ToString());
+                    pouzivatel.vaha3 = Convert.ToSingle(dr["vaha3"].ToString());
+                    pouzivatel.vaha4 = Convert.ToSingle(dr["vaha4"].ToString());
                     pouzivatel.vahyKategorii = dr["vahyKategorii"].ToString();
                     Console.WriteLine(pouzivatel.ID + " " + pouzivatel.login + " " + pouzivatel.vaha1 + " " + pouzivatel.vaha2 + " " + pouzivatel.vaha3 + " " + pouzivatel.vaha4 + " " + pouzivatel.vahyKategorii);
                 }
@@ -535,8 +523,7 @@ namespace Calvenix
                 command.Parameters.AddWithValue("@login", login_pouzivatela ?? "");
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
 
                 while (dr.Read())
                 {
@@ -544,10 +531,10 @@ namespace Calvenix
                     pouzivatel.ID = (int)dr["ID"];
                     pouzivatel.login = dr["login"].ToString();
                     pouzivatel.heslo = dr["heslo"].ToString();
-                    pouzivatel.vaha1 = (float)Convert.ToSingle(dr["vaha1"].ToString());
-                    pouzivatel.vaha2 = (float)Convert.ToSingle(dr["vaha2"].ToString());
-                    pouzivatel.vaha3 = (float)Convert.ToSingle(dr["vaha3"].ToString());
-                    pouzivatel.vaha4 = (float)Convert.ToSingle(dr["vaha4"].ToString());
+                    pouzivatel.vaha1 = Convert.ToSingle(dr["vaha1"].ToString());
+                    pouzivatel.vaha2 = Convert.ToSingle(dr["vaha2"].ToString());
+                    pouzivatel.vaha3 = Convert.ToSingle(dr["vaha3"].ToString());
+                    pouzivatel.vaha4 = Convert.ToSingle(dr["vaha4"].ToString());
                     pouzivatel.vahyKategorii = dr["vahyKategorii"].ToString();
                     Console.WriteLine(pouzivatel.ID + " " + pouzivatel.login + " " + pouzivatel.vaha1 + " " + pouzivatel.vaha2 + " " + pouzivatel.vaha3 + " " + pouzivatel.vaha4 + " " + pouzivatel.vahyKategorii);
                 }
@@ -579,8 +566,7 @@ namespace Calvenix
                 command.Parameters.AddWithValue("@login", login ?? "");
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
 
                 while (dr.Read())
                 {
@@ -605,11 +591,10 @@ namespace Calvenix
             pripojeni.Open();
             try
             {
-                String query = "SELECT ID_lucene FROM subor WHERE ID_lucene = '" + ID + String.Format("'");
+                String query = "SELECT ID_lucene FROM subor WHERE ID_lucene = '" + ID + "'";
 
                 SqlCommand command = new SqlCommand(query, pripojeni);
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
 
                 if (debug) Console.WriteLine(query);
                 if (debug) Console.WriteLine(dr.HasRows);
@@ -647,8 +632,7 @@ namespace Calvenix
                 SqlCommand command = new SqlCommand(query, pripojeni);
 
 
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 int pocet;
                 if (dr.HasRows)
                 {
@@ -718,8 +702,7 @@ namespace Calvenix
 
                 if (debug) Console.WriteLine(query);
                 SqlCommand command = new SqlCommand(query, pripojeni);
-                SqlDataReader dr = null;
-                dr = command.ExecuteReader();
+                SqlDataReader dr = command.ExecuteReader();
                 LinkedList<Prepojenie> linked_list = new LinkedList<Prepojenie>();
                 int i = 0;
                 while (dr.Read())
@@ -727,7 +710,7 @@ namespace Calvenix
                     Prepojenie nove_prepojenie = new Prepojenie();
                     nove_prepojenie.dokument_ID = (int)dr["dok2"];
                     nove_prepojenie.typ = (int)dr["typ"];
-                    nove_prepojenie.relevancia = (float)Convert.ToSingle(dr["relevancia"].ToString());
+                    nove_prepojenie.relevancia = Convert.ToSingle(dr["relevancia"].ToString());
                     if (i == 0)
                     {
                         linked_list.AddFirst(nove_prepojenie);
