@@ -10,7 +10,7 @@ namespace Calvenix
     public class Recommender
     {
         //atributy
-        public int userId;                      //id uzivatela
+        public int userIndex;                   //pozicia uzivatela v userIds
         public double priemUserId;                //priemerne hodnotenie
         public double[] relatedUser;            //relevancia uzivatela
         public int[] docIds;                    //pole id dokumentov
@@ -101,29 +101,29 @@ namespace Calvenix
             {
                 // Each row holds user id, document id and open count in that order, and both ids
                 // are mapped to array positions, so UDH is indexed [document][user].
-                UDH[getID((int)dr[1], docIds)][getID((int)dr[0], userIds)] = (int)dr[2];
+                UDH[getIndex((int)dr[1], docIds)][getIndex((int)dr[0], userIds)] = (int)dr[2];
             }
             conn.Close();
 
             //nastavenie userid a a vypocet priemernej hodnoty aktualneho uzivatela
-            this.userId = getID(userId, userIds);
-            if (this.userId != -1)
+            this.userIndex = getIndex(userId, userIds);
+            if (this.userIndex != -1)
             {
-                priemUserId = priemerneHodnotenie(this.userId);
+                priemUserId = priemerneHodnotenie(this.userIndex);
             }
         }
 
 
         //Pearson corellation coefficient
-        public double PearsonCorel(int druhyId)
+        public double PearsonCorel(int druhyIndex)
         {
             //vlastna korelacia so seboou
-            if (userId == druhyId)
+            if (userIndex == druhyIndex)
             {
                 // A self-correlation of 0 keeps the current user out of its own neighbour list.
                 return 0;
             }
-            double priemDruhyId = priemerneHodnotenie(druhyId);
+            double priemDruhyId = priemerneHodnotenie(druhyIndex);
             double sumxy = 0, sumx = 0, sumy = 0;
             double pomX, pomY;
 
@@ -137,10 +137,10 @@ namespace Calvenix
             for (int i=0; i < UDH.Length; i++)
             {
                 // Only documents opened by both users enter the sums.
-                if (UDH[i][userId] != 0 && UDH[i][druhyId] != 0)
+                if (UDH[i][userIndex] != 0 && UDH[i][druhyIndex] != 0)
                 {
-                    pomX = UDH[i][userId] - priemUserId;
-                    pomY = UDH[i][druhyId] - priemDruhyId;
+                    pomX = UDH[i][userIndex] - priemUserId;
+                    pomY = UDH[i][druhyIndex] - priemDruhyId;
                     sumxy += pomX * pomY;
                     sumx += pomX * pomX;
                     sumy += pomY * pomY;
@@ -198,7 +198,7 @@ namespace Calvenix
             }
             for (int i = 0; i < relatedUser.Length; i++)
                 {
-                    if (i != userId)
+                    if (i != userIndex)
                     {
                         relatedUser[i] = PearsonCorel(i);
                     }
@@ -265,7 +265,7 @@ namespace Calvenix
             {
                 relatedDocs[i] = 0;
                 // Only documents the current user has never opened receive a score.
-                if (UDH[i][userId] <= 0)
+                if (UDH[i][userIndex] <= 0)
                 {
                     for (int j = 0; j < uMAX; j++)
                     {
@@ -296,7 +296,7 @@ namespace Calvenix
         // metoda na vratenie najpodobnejsich dokumentov po prepocitani odporucaca
         public VysledokModulu[] RecommendDocs(int MAX, int uMax)
         {
-            if (userId == -1)
+            if (userIndex == -1)
             {
                 return new VysledokModulu[0];
             }
@@ -390,7 +390,7 @@ namespace Calvenix
                 }
                 // This method reorders the caller's vysledky array in place. The returned values
                 // are positions in docIds, with -1 for ids that are not present.
-                indexy[i] = getID(vysledky[i].id, this.docIds);
+                indexy[i] = getIndex(vysledky[i].id, this.docIds);
 
             }
             return indexy;
@@ -429,18 +429,14 @@ namespace Calvenix
         }
        
         // ziska index ciela v poli
-        public int getID(int value, int[] pole)
+        public int getIndex(int value, int[] pole)
         {
-            // cnt always equals i, so the first matching position is returned, or -1 when there is
-            // no match.
-            int cnt = 0;
             for (int i = 0; i < pole.Length; i++)
             {
                 if (pole[i] == value)
                 {
-                    return cnt;
+                    return i;
                 }
-                cnt++;
             }
             return -1;
         }  

@@ -50,7 +50,7 @@ namespace Calvenix.Tests
             int[] pozicie = recommender.findFirstN(vysledky, 5);
 
             Assert.Equal(new[] { 30, 77, 20 }, new[] { vysledky[0].id, vysledky[1].id, vysledky[2].id });
-            Assert.Equal(new[] { recommender.getID(30, recommender.docIds), -1, recommender.getID(20, recommender.docIds) }, pozicie);
+            Assert.Equal(new[] { recommender.getIndex(30, recommender.docIds), -1, recommender.getIndex(20, recommender.docIds) }, pozicie);
         }
 
         [Fact]
