@@ -20,7 +20,7 @@ namespace Calvenix
         /// loading string with weight of category by Object ZozKategorii 
         /// and save as matrix
         /// </summary>
-        public void NacitanieSuboru()
+        public void NacitanieVah()
         {
             String[] nazvyKategorii;
             String[] pom;            
@@ -80,12 +80,10 @@ namespace Calvenix
         /// <returns>weight between kat1 and kat2</returns>
         private float vratVahu(String kat1, String kat2)
         {
-            float vaha;
             // An unknown name gives -1, and indexing the matrix with it throws.
             int userka = this.nazvyKategorii.IndexOf(kat1);
             int dokumentka = this.nazvyKategorii.IndexOf(kat2);
-            vaha = matica[userka, dokumentka];
-            return vaha;
+            return matica[userka, dokumentka];
         }
 
         /// <summary>
@@ -107,7 +105,7 @@ namespace Calvenix
         public Vysledok[] vypocetRelevancie(String kategoria, String vahyKategorii, Vysledok[] dokumenty)
         {
             this.vahy = vahyKategorii;
-            NacitanieSuboru();
+            NacitanieVah();
             float vaha;
             for (int i = 0; i < dokumenty.Length; i++)
             {

@@ -128,7 +128,7 @@ namespace Calvenix
                 return rt.getBody(cestaKsuboru);
             }
 
-            return IFilterPlugin.Extract((cestaKsuboru) as String);
+            return IFilterPlugin.Extract(cestaKsuboru);
         }
 
     }

@@ -118,13 +118,13 @@ namespace Calvenix
                         case 1:
                             // Example: a title link stored with relevance 0.8 gives 0.8 * 0.9 =
                             // 0.72.
-                            vym.relevancia = (float)prepojenia[j].relevancia * vaha_nazov;
+                            vym.relevancia = prepojenia[j].relevancia * vaha_nazov;
                             break;
                         case 2:
-                            vym.relevancia = (float)prepojenia[j].relevancia * vaha_autor;
+                            vym.relevancia = prepojenia[j].relevancia * vaha_autor;
                             break;
                         case 3:
-                            vym.relevancia = (float)prepojenia[j].relevancia * vaha_subor;
+                            vym.relevancia = prepojenia[j].relevancia * vaha_subor;
                             break;
                     }
 

@@ -163,13 +163,13 @@ namespace Calvenix
                 Hits vysledky = vyhladavacVindexe.Search(zadanyDotaz);
 
                 Dokument[] nasliDokument = new Dokument[vysledky.Length()];
-                Document aux;
+                Document dokument;
 
                 for (int i = 0; i < vysledky.Length(); i++)
                 {
-                    aux = vysledky.Doc(i);
-                    nasliDokument[i] = new Dokument(int.Parse(aux.Get("id").ToString()), aux.Get("nazov").ToString(),
-                                                    aux.Get("subor").ToString(), aux.Get("autor").ToString(), aux.Get("kategoria").ToString(),
+                    dokument = vysledky.Doc(i);
+                    nasliDokument[i] = new Dokument(int.Parse(dokument.Get("id").ToString()), dokument.Get("nazov").ToString(),
+                                                    dokument.Get("subor").ToString(), dokument.Get("autor").ToString(), dokument.Get("kategoria").ToString(),
                                                     vysledky.Score(i));
                 }
                 return nasliDokument;
