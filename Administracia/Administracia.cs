@@ -390,7 +390,7 @@ namespace Calvenix {
             this.nastavenieURLServeraToolStripMenuItem.Name = "nastavenieURLServeraToolStripMenuItem";
             this.nastavenieURLServeraToolStripMenuItem.Size = new System.Drawing.Size(135, 20);
             this.nastavenieURLServeraToolStripMenuItem.Text = "Nastavenie URL servera";
-            this.nastavenieURLServeraToolStripMenuItem.Click += new System.EventHandler(this.nastavenieURLServeraToolStripMenuItem_Click_1);
+            this.nastavenieURLServeraToolStripMenuItem.Click += new System.EventHandler(this.nastavenieURLServeraToolStripMenuItem_Click);
             // 
             // Administracia
             // 
@@ -444,15 +444,15 @@ namespace Calvenix {
 			}
 			// A false result is reported as an existing login, because the service returns no
 			// other failure reason.
-			bool x;
+			bool pridany;
 			try {
-				x = servis.pridajPouzivatela(log, pas1);
+				pridany = servis.pridajPouzivatela(log, pas1);
 			}
 			catch (System.Net.WebException) {
 				MessageBox.Show(this, "Nepodarilo sa nadviazať spojenie so serverom.", "Chyba!", MessageBoxButtons.OK);
 				return;
 			}
-			if (x) {
+			if (pridany) {
 				MessageBox.Show(this, "Používateľ bol úspešne pridaný.", "Pridanie používateľa", MessageBoxButtons.OK);
 				txb_login.Text = "";
 				txb_passwd.Text = "";
@@ -536,8 +536,8 @@ namespace Calvenix {
 
 				// The progress window runs on its own thread with its own message loop, because
 				// the service call below blocks this thread until the server answers.
-				Thread aa = new Thread(new ThreadStart(vlakno));
-				aa.Start();
+				Thread vlaknoProgress = new Thread(new ThreadStart(vlakno));
+				vlaknoProgress.Start();
 				// pr is assigned inside vlakno on the progress thread, so this waits until that
 				// thread has created this upload's Progress window.
 				prVytvoreny.WaitOne();
@@ -561,7 +561,7 @@ namespace Calvenix {
 				}
 				finally {
 					pr.Close();
-					aa.Abort();
+					vlaknoProgress.Abort();
 					this.Enabled = true;
 				}
 				if (chyba != null) {
@@ -576,8 +576,7 @@ namespace Calvenix {
 													+ "\nKategória: " + kategoria + "\nSúbor:\t  "
 													+vstupSub;
 
-					string vysledok1 = "Pridanie dokumentu";
-					MessageBox.Show(this, vysledok, vysledok1, MessageBoxButtons.OK);
+					MessageBox.Show(this, vysledok, "Pridanie dokumentu", MessageBoxButtons.OK);
 
 					tbxAutor.Text = "";
 					tbxNazov.Text = "";
@@ -727,7 +726,7 @@ namespace Calvenix {
 			Application.Run(new Calvenix.Administracia());
 		}
 
-        private void nastavenieURLServeraToolStripMenuItem_Click_1(object sender, EventArgs e)
+        private void nastavenieURLServeraToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The settings window receives the current service instance and is shown modeless.
             NastavenieServera nastav = new NastavenieServera(servis);
